@@ -73,6 +73,28 @@ namespace Lordevan.NetEmail
 
             try
             {
+                Send(x_sToList, x_sCCList, x_sBCCList, x_sSubject, x_sBody, x_sAttechFile);
+
+                x_sRetMsg = "Email Sent to " + x_sToList;
+                result = true;
+            }
+            catch (Exception ex)
+            {
+                // Returns the full exception text, stack trace included, unlike SendEmail, which
+                // returns only the message.
+                x_sRetMsg = ex.ToString();
+
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Sends one email with the SMTP settings; throws on failure. Shared by SendEmailDirect and
+        /// frmSendEmail, which report the failure each in its own way.
+        /// </summary>
+        internal void Send(string x_sToList, string x_sCCList, string x_sBCCList, string x_sSubject, string x_sBody, string x_sAttechFile)
+        {
                 MailMessage mail = new MailMessage();
                 SmtpClient SmtpServer = new SmtpClient();
 
@@ -107,19 +129,6 @@ namespace Lordevan.NetEmail
                 }
 
                 SmtpServer.Send(mail);
-
-                x_sRetMsg = "Email Sent to " + x_sToList;
-                result = true;
-            }
-            catch (Exception ex)
-            {
-                // Returns the full exception text, stack trace included, unlike SendEmail, which
-                // returns only the message.
-                x_sRetMsg = ex.ToString();
-
-            }
-
-            return result;
         }
 
         [ComVisible(true)]
