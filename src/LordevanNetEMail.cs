@@ -117,8 +117,10 @@ namespace Lordevan.NetEmail
                 }
                 mail.Body = (x_sBody);
                 // To.Add parses the whole string, so several recipients must be comma-separated;
-                // the CC and BCC lists are not added on this path.
+                // the same holds for the CC and BCC lists, which are added where not blank.
                 mail.To.Add(x_sToList);
+                if (!string.IsNullOrWhiteSpace(x_sCCList)) mail.CC.Add(x_sCCList);
+                if (!string.IsNullOrWhiteSpace(x_sBCCList)) mail.Bcc.Add(x_sBCCList);
 
                 // Throws NullReferenceException on a null path, which the catch turns into a false
                 // result; an empty or blank path means no attachment.
