@@ -95,42 +95,42 @@ namespace Lordevan.NetEmail
         /// </summary>
         internal void Send(string x_sToList, string x_sCCList, string x_sBCCList, string x_sSubject, string x_sBody, string x_sAttechFile)
         {
-                MailMessage mail = new MailMessage();
-                SmtpClient SmtpServer = new SmtpClient();
+            MailMessage mail = new MailMessage();
+            SmtpClient SmtpServer = new SmtpClient();
 
-                SmtpServer.Host = this.SMTPServerName;
-                SmtpServer.Port = this.SMTPPort;
-                SmtpServer.Credentials = new System.Net.NetworkCredential(this.SMTPUserId, this.SMTPPassword);
-                SmtpServer.EnableSsl = this.SSLAuth;
+            SmtpServer.Host = this.SMTPServerName;
+            SmtpServer.Port = this.SMTPPort;
+            SmtpServer.Credentials = new System.Net.NetworkCredential(this.SMTPUserId, this.SMTPPassword);
+            SmtpServer.EnableSsl = this.SSLAuth;
 
-                mail.From = new MailAddress(this.SMTPSenderEmailId);
+            mail.From = new MailAddress(this.SMTPSenderEmailId);
 
-                mail.Subject = x_sSubject;
-                mail.IsBodyHtml = true;
+            mail.Subject = x_sSubject;
+            mail.IsBodyHtml = true;
 
-                // The check is case-sensitive for only these three spellings; a body with "<body "
-                // plus attributes or mixed case like "<bOdy>" gets wrapped again in a second
-                // html/body pair.
-                if (!x_sBody.Contains("<body>") && !x_sBody.Contains("<Body>") && !x_sBody.Contains("<BODY>"))
-                {
-                    x_sBody = "<html> <body> " + x_sBody + "</body> </html>";
-                }
-                mail.Body = (x_sBody);
-                // To.Add parses the whole string, so several recipients must be comma-separated;
-                // the same holds for the CC and BCC lists, which are added where not blank.
-                mail.To.Add(x_sToList);
-                if (!string.IsNullOrWhiteSpace(x_sCCList)) mail.CC.Add(x_sCCList);
-                if (!string.IsNullOrWhiteSpace(x_sBCCList)) mail.Bcc.Add(x_sBCCList);
+            // The check is case-sensitive for only these three spellings; a body with "<body "
+            // plus attributes or mixed case like "<bOdy>" gets wrapped again in a second
+            // html/body pair.
+            if (!x_sBody.Contains("<body>") && !x_sBody.Contains("<Body>") && !x_sBody.Contains("<BODY>"))
+            {
+                x_sBody = "<html> <body> " + x_sBody + "</body> </html>";
+            }
+            mail.Body = (x_sBody);
+            // To.Add parses the whole string, so several recipients must be comma-separated;
+            // the same holds for the CC and BCC lists, which are added where not blank.
+            mail.To.Add(x_sToList);
+            if (!string.IsNullOrWhiteSpace(x_sCCList)) mail.CC.Add(x_sCCList);
+            if (!string.IsNullOrWhiteSpace(x_sBCCList)) mail.Bcc.Add(x_sBCCList);
 
-                // Throws NullReferenceException on a null path, which the catch turns into a false
-                // result; an empty or blank path means no attachment.
-                if (x_sAttechFile.Trim() != "")
-                {
-                    Attachment attach = new Attachment(x_sAttechFile);
-                    mail.Attachments.Add(attach);
-                }
+            // Throws NullReferenceException on a null path, which the catch turns into a false
+            // result; an empty or blank path means no attachment.
+            if (x_sAttechFile.Trim() != "")
+            {
+                Attachment attach = new Attachment(x_sAttechFile);
+                mail.Attachments.Add(attach);
+            }
 
-                SmtpServer.Send(mail);
+            SmtpServer.Send(mail);
         }
 
         [ComVisible(true)]
