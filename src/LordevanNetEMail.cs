@@ -122,7 +122,7 @@ namespace Lordevan.NetEmail
             if (!string.IsNullOrWhiteSpace(x_sCCList)) mail.CC.Add(x_sCCList);
             if (!string.IsNullOrWhiteSpace(x_sBCCList)) mail.Bcc.Add(x_sBCCList);
 
-            // Throws NullReferenceException on a null path, which the catch turns into a false
+            // Throws NullReferenceException on a null path, which the caller's catch turns into a false
             // result; an empty or blank path means no attachment.
             if (x_sAttechFile.Trim() != "")
             {
