@@ -108,10 +108,8 @@ namespace Lordevan.NetEmail
             mail.Subject = x_sSubject;
             mail.IsBodyHtml = true;
 
-            // The check is case-sensitive for only these three spellings; a body with "<body "
-            // plus attributes or mixed case like "<bOdy>" gets wrapped again in a second
-            // html/body pair.
-            if (!x_sBody.Contains("<body>") && !x_sBody.Contains("<Body>") && !x_sBody.Contains("<BODY>"))
+            // A body with its own body tag, in any case or with attributes, is not wrapped again.
+            if (x_sBody.IndexOf("<body", StringComparison.OrdinalIgnoreCase) < 0)
             {
                 x_sBody = "<html> <body> " + x_sBody + "</body> </html>";
             }
@@ -130,7 +128,13 @@ namespace Lordevan.NetEmail
                 mail.Attachments.Add(attach);
             }
 
-            SmtpServer.Send(mail);
+            // Mono's MailMessage.Dispose leaves the attachments' files open, so they are disposed too.
+            using (mail)
+            using (mail.Attachments)
+            using (SmtpServer)
+            {
+                SmtpServer.Send(mail);
+            }
         }
 
         [ComVisible(true)]
