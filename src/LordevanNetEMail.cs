@@ -113,7 +113,7 @@ namespace Lordevan.NetEmail
             {
                 x_sBody = "<html> <body> " + x_sBody + "</body> </html>";
             }
-            mail.Body = (x_sBody);
+            mail.Body = x_sBody;
             // To.Add parses the whole string, so several recipients must be comma-separated;
             // the same holds for the CC and BCC lists, which are added where not blank.
             mail.To.Add(x_sToList);
