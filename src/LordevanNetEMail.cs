@@ -100,7 +100,7 @@ namespace Lordevan.NetEmail
 
             SmtpServer.Host = this.SMTPServerName;
             SmtpServer.Port = this.SMTPPort;
-            SmtpServer.Credentials = new System.Net.NetworkCredential(this.SMTPUserId, this.SMTPPassword);
+            SmtpServer.Credentials = new NetworkCredential(this.SMTPUserId, this.SMTPPassword);
             SmtpServer.EnableSsl = this.SSLAuth;
 
             mail.From = new MailAddress(this.SMTPSenderEmailId);
